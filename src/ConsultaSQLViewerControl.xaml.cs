@@ -11,14 +11,11 @@ using DevExpress.Xpf.Grid;
 using System.Data;
 using MileLio.Entities;
 using MileLio.Commons.UI;
-using MileLio.Commons.UI.Commands;
-using MileLio.Commons.BL;
 using MileLio.Commons.Utils;
 using System.IO;
 using System.Windows.Threading;
 using MileLio.Commons.UI.Util;
 using DevExpress.Xpf.PivotGrid;
-using DevExpress.XtraPivotGrid.Data;
 using System.Diagnostics.CodeAnalysis;
 
 namespace MileLio.Gadgets

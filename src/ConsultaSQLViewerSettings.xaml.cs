@@ -551,7 +551,7 @@ namespace MileLio.Gadgets
         {
             // The checkbox is shown, and checked, only for grid views whose layout enables a
             // chart. Every other view clears and hides it.
-            if (View.TipoView == TipoViewConsultaSQL.Grilla && ConsultaSQLLayoutUtil.ShowChart(View.Layout))
+            if (View.TipoView == TipoViewConsultaSQL.Grid && ConsultaSQLLayoutUtil.ShowChart(View.Layout))
             {
                 chkShowChart.IsChecked = true;
                 chkShowChart.Visibility = System.Windows.Visibility.Visible;

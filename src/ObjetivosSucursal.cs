@@ -8,7 +8,6 @@ using System.Drawing;
 using System.Windows;
 using System.Windows.Controls;
 using MileLio.Server.BL.Model.ReportsDTO;
-using MileLio.Entities.HardwareModels;
 using MileLio.Commons.Properties;
 using MileLio.Gadgets.Properties;
 

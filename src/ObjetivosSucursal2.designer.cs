@@ -4,11 +4,9 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
-using MileLio.Common.BL.Model;
 using MileLio.Commons.Interfaces;
 using MileLio.Commons.Utils;
 using MileLio.Entities;
-using MileLio.Entities.Enumerators;
 using MileLio.Gadgets.Properties;
 using MileLio.Server.BL;
 

@@ -5,7 +5,6 @@ using System.Windows;
 using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 using DevExpress.Xpf.Charts;
-using MileLio.Common.BL.Model;
 using MileLio.Commons.Utils;
 using MileLio.Entities;
 using MileLio.Gadgets.Properties;

@@ -1,7 +1,6 @@
 using DevExpress.Xpf.Core;
 using MileLio.Common.BL;
 using MileLio.Commons.Utils;
-using MileLio.Entities.Reports;
 using System;
 using System.Windows;
 using System.Windows.Controls;

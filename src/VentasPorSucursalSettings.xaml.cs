@@ -4,8 +4,6 @@ using System.Windows;
 using System.Windows.Controls;
 using DevExpress.Xpf.Core;
 using DevExpress.Xpf.Editors.Validation;
-using MileLio.Commons.Controls;
-using MileLio.Commons.UI.Validations;
 using MileLio.Commons.Utils;
 using MileLio.Entities;
 using MileLio.Gadgets.Properties;

@@ -1,6 +1,5 @@
 using DevExpress.Xpf.Charts;
 using DevExpress.Xpf.Grid;
-using MileLio.Commons.Entities;
 using MileLio.Commons.UI;
 using MileLio.Commons.UI.Util;
 using MileLio.Commons.Utils;

@@ -2,7 +2,6 @@ using DevExpress.Xpf.Core;
 using MileLio.Common.BL;
 using MileLio.Commons.Utils;
 using MileLio.Entities;
-using MileLio.Entities.Reports;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

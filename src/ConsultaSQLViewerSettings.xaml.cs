@@ -501,16 +501,14 @@ namespace MileLio.Gadgets
                     if (param.Tipo == TipoParametroConsultaSQL.Entidad)
                     {
                         EntidadParametroConsultaSQL entidad;
-                        // param.Entidad is never set by this parser. TryParse therefore leaves
-                        // entidad at the enum's default value, and the switch below picks its case
-                        // from that.
+                        // The entity is the one that the query's own parameter of that name
+                        // selects.
+                        param.Entidad = consulta.Parametros.Where(x => x.Nombre == param.Nombre).Select(x => x.Entidad).FirstOrDefault();
                         Enum.TryParse(param.Entidad, out entidad);
 
-                        // For entity parameters the read-back value is replaced by a lookup on the
-                        // ID taken from ValorDefecto, the part before the first ';' with "ID="
-                        // removed. The ValorInstanciado parsed above is overwritten whenever that
-                        // ID parses as a long.
-                        var initID = param.ValorDefecto.Split(';')[0].Replace("ID=", "");
+                        // The saved ValorInstanciado is the picked entity's ID; it is replaced by
+                        // that entity's lookup whenever it parses as a long.
+                        var initID = Convert.ToString(value);
                         long _initID;
                         if (!StringUtils.IsNullOrWhiteSpace(initID) && long.TryParse(initID, out _initID))
                         {

@@ -17,7 +17,7 @@ namespace MileLio.Gadgets
 			try
 			{
 				System.Windows.Data.XmlDataProvider data = (System.Windows.Data.XmlDataProvider)this.FindResource("rssData");
-				data.DeferRefresh();
+				data.Refresh();
 			}
 			catch (Exception ex)
 			{

@@ -264,7 +264,7 @@ namespace MileLio.Gadgets.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Ventas ({0}).
+        ///   Looks up a localized string similar to Ventas.
         /// </summary>
         public static string ObjetivosSucursal2_EjeY_Monto {
             get {
@@ -291,7 +291,7 @@ namespace MileLio.Gadgets.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Ventas por sucursal.
+        ///   Looks up a localized string similar to {0} - Objetivo: {1:#,0} - Ventas: {2:#,0} - Restan: {3:#,0}.
         /// </summary>
         public static string ObjetivosSucursal2_Tooltip {
             get {
@@ -354,7 +354,7 @@ namespace MileLio.Gadgets.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to from date.
+        ///   Looks up a localized string similar to desde {0:dd/MM/yyyy}.
         /// </summary>
         public static string VentasPorEmpleado_FromDateLabel {
             get {
@@ -444,7 +444,7 @@ namespace MileLio.Gadgets.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to $ Total.
+        ///   Looks up a localized string similar to Total: {0} {1:#,0.00}.
         /// </summary>
         public static string VentasPorSucursal_ChartImporte_Total {
             get {
@@ -462,7 +462,7 @@ namespace MileLio.Gadgets.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to unidades Total.
+        ///   Looks up a localized string similar to Total: {0:#,0} unidades.
         /// </summary>
         public static string VentasPorSucursal_ChartUnidades_Total {
             get {
@@ -543,7 +543,7 @@ namespace MileLio.Gadgets.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to from date.
+        ///   Looks up a localized string similar to desde {0:dd/MM/yyyy}.
         /// </summary>
         public static string VentasPorSucursal_FromDateLabel {
             get {
@@ -651,7 +651,7 @@ namespace MileLio.Gadgets.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to $ Total.
+        ///   Looks up a localized string similar to Total: {0} {1:#,0.00}.
         /// </summary>
         public static string VentasPorUnidadGestion_ChartImporte_Total {
             get {
@@ -669,7 +669,7 @@ namespace MileLio.Gadgets.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to unidades Total.
+        ///   Looks up a localized string similar to Total: {0:#,0} unidades.
         /// </summary>
         public static string VentasPorUnidadGestion_ChartUnidades_Total {
             get {
@@ -714,7 +714,7 @@ namespace MileLio.Gadgets.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Desde.
+        ///   Looks up a localized string similar to {0:dd/MM/yyyy}.
         /// </summary>
         public static string VentasPorUnidadGestion_FromDateLabel {
             get {

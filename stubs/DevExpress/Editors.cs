@@ -1,12 +1,15 @@
 // Stand-in for DevExpress's WPF editors: each keeps its value in EditValue, and checks and reports
-// every change of it through Validate and EditValueChanged. Nothing is drawn beyond what the WPF
-// base classes draw.
+// every change of it through Validate and EditValueChanged. Each shows one plain WPF input, kept in
+// step with its value both ways.
 using System;
 using System.Collections;
 using System.Collections.ObjectModel;
+using System.Globalization;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Data;
+using System.Windows.Input;
 using DevExpress.Xpf.Editors.Validation;
 using DevExpress.XtraEditors.DXErrorProvider;
 
@@ -49,8 +52,23 @@ namespace DevExpress.Xpf.Editors
         }
     }
 
+    /// <summary>
+    /// A text box that shows Text. What the user types sets Text when the box loses the focus or
+    /// takes Enter; text that doesn't read as a value is put back as it was.
+    /// </summary>
     public class TextEdit : BaseEdit
     {
+        public TextEdit()
+        {
+            TextBox.LostFocus += (sender, e) => OnTextTyped();
+            TextBox.PreviewKeyDown += (sender, e) =>
+            {
+                if (e.Key == Key.Enter) OnTextTyped();
+            };
+            Content = new DockPanel { Children = { TextBox } };
+        }
+
+        protected TextBox TextBox { get; } = new TextBox();
         public string Mask { get; set; }
         public MaskType MaskType { get; set; }
         public bool MaskUseAsDisplayFormat { get; set; }
@@ -64,12 +82,53 @@ namespace DevExpress.Xpf.Editors
         {
             return text;
         }
+
+        protected override void OnEditValueChanged(object oldValue, object newValue)
+        {
+            TextBox.Text = Text;
+            base.OnEditValueChanged(oldValue, newValue);
+        }
+
+        /// <summary>
+        /// The editor passes the focus that it is given on to its text box.
+        /// </summary>
+        protected override void OnGotFocus(RoutedEventArgs e)
+        {
+            base.OnGotFocus(e);
+            if (e.OriginalSource == this) TextBox.Focus();
+        }
+
+        /// <summary>
+        /// Only text that the user changed is read, so a value that its text doesn't hold whole
+        /// stays as it is.
+        /// </summary>
+        private void OnTextTyped()
+        {
+            if (TextBox.Text == Text) return;
+            try
+            {
+                Text = TextBox.Text;
+            }
+            catch (Exception e) when (e is FormatException || e is OverflowException)
+            {
+                TextBox.Text = Text;
+            }
+        }
     }
 
+    /// <summary>
+    /// Its value is a decimal, a whole one unless IsFloatValue.
+    /// </summary>
     public class SpinEdit : TextEdit
     {
         public decimal MinValue { get; set; }
         public bool IsFloatValue { get; set; }
+
+        protected override object ParseText(string text)
+        {
+            if (string.IsNullOrWhiteSpace(text)) return null;
+            return decimal.Parse(text, IsFloatValue ? NumberStyles.Number : NumberStyles.Integer);
+        }
     }
 
     public class DateEdit : TextEdit
@@ -91,17 +150,35 @@ namespace DevExpress.Xpf.Editors
     {
     }
 
+    /// <summary>
+    /// Its text, then a button that raises DefaultButtonClick, then its Buttons.
+    /// </summary>
     public class ButtonEdit : TextEdit
     {
-        public bool ShowEditorButtons { get; set; }
-        public bool IsReadOnly { get; set; }
-        public Collection<ButtonInfo> Buttons { get; } = new Collection<ButtonInfo>();
+        public ButtonEdit()
+        {
+            StackPanel buttons = new StackPanel { Orientation = Orientation.Horizontal };
+            Button defaultButton = new Button { Content = "..." };
+            defaultButton.Click += (sender, e) => DefaultButtonClick?.Invoke(this, new RoutedEventArgs());
+            buttons.Children.Add(defaultButton);
+            Buttons.CollectionChanged += (sender, e) =>
+            {
+                foreach (ButtonInfo button in e.NewItems) buttons.Children.Add(button);
+            };
+            DockPanel.SetDock(buttons, Dock.Right);
+            ((DockPanel)Content).Children.Insert(0, buttons);
+        }
 
-#pragma warning disable 67 // the default button is a drawn part, and nothing is drawn here
+        public bool ShowEditorButtons { get; set; }
+        public bool IsReadOnly { get { return TextBox.IsReadOnly; } set { TextBox.IsReadOnly = value; } }
+        public ObservableCollection<ButtonInfo> Buttons { get; } = new ObservableCollection<ButtonInfo>();
+
         public event RoutedEventHandler DefaultButtonClick;
-#pragma warning restore 67
     }
 
+    /// <summary>
+    /// A check box bound to IsChecked, with the editor's Content as its caption.
+    /// </summary>
     public class CheckEdit : BaseEdit
     {
         public static readonly DependencyProperty IsCheckedProperty = DependencyProperty.Register("IsChecked", typeof(bool?), typeof(CheckEdit),
@@ -110,6 +187,10 @@ namespace DevExpress.Xpf.Editors
         public CheckEdit()
         {
             EditValue = false;
+            FrameworkElementFactory checkBox = new FrameworkElementFactory(typeof(CheckBox));
+            checkBox.SetBinding(ContentProperty, new Binding("Content") { RelativeSource = RelativeSource.TemplatedParent });
+            checkBox.SetBinding(CheckBox.IsCheckedProperty, new Binding("IsChecked") { RelativeSource = RelativeSource.TemplatedParent, Mode = BindingMode.TwoWay });
+            Template = new ControlTemplate(typeof(CheckEdit)) { VisualTree = checkBox };
         }
 
         public bool? IsChecked { get { return (bool?)GetValue(IsCheckedProperty); } set { SetValue(IsCheckedProperty, value); } }
@@ -132,22 +213,51 @@ namespace DevExpress.Xpf.Editors
     {
     }
 
+    /// <summary>
+    /// A drop-down whose choice is SelectedItem; with CheckedComboBoxStyleSettings, a list of check
+    /// boxes whose checked items are SelectedItems.
+    /// </summary>
     public class ComboBoxEdit : BaseEdit
     {
-        public static readonly DependencyProperty ItemsSourceProperty = DependencyProperty.Register("ItemsSource", typeof(IEnumerable), typeof(ComboBoxEdit));
+        public static readonly DependencyProperty ItemsSourceProperty = DependencyProperty.Register("ItemsSource", typeof(IEnumerable), typeof(ComboBoxEdit),
+            new PropertyMetadata((d, e) => ((ComboBoxEdit)d).ShowItems()));
         public static readonly DependencyProperty SelectedItemProperty = DependencyProperty.Register("SelectedItem", typeof(object), typeof(ComboBoxEdit),
             new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, (d, e) => ((ComboBoxEdit)d).OnSelectedItemChanged()));
 
+        private readonly ComboBox ComboBox = new ComboBox();
+        private readonly StackPanel CheckList = new StackPanel();
+        private object CurrentStyleSettings;
+
         public ComboBoxEdit()
         {
-            SelectedItems.CollectionChanged += (sender, e) => RefreshData();
+            SelectedItems.CollectionChanged += (sender, e) =>
+            {
+                foreach (CheckBox check in CheckList.Children) check.IsChecked = SelectedItems.Contains(check.Tag);
+                RefreshData();
+            };
+            // The drop-down loses its selection when its items change; the editor's choice stays.
+            ComboBox.SelectionChanged += (sender, e) =>
+            {
+                if (ComboBox.SelectedItem != null) SelectedItem = ComboBox.SelectedItem;
+            };
+            Content = ComboBox;
         }
 
         public IEnumerable ItemsSource { get { return (IEnumerable)GetValue(ItemsSourceProperty); } set { SetValue(ItemsSourceProperty, value); } }
         public object SelectedItem { get { return GetValue(SelectedItemProperty); } set { SetValue(SelectedItemProperty, value); } }
-        public string DisplayMember { get; set; }
+        public string DisplayMember { get { return ComboBox.DisplayMemberPath; } set { ComboBox.DisplayMemberPath = value; } }
         public bool IsTextEditable { get; set; }
-        public object StyleSettings { get; set; }
+
+        public object StyleSettings
+        {
+            get { return CurrentStyleSettings; }
+            set
+            {
+                CurrentStyleSettings = value;
+                Content = IsChecked ? (object)CheckList : ComboBox;
+            }
+        }
+
         public ObservableCollection<object> SelectedItems { get; } = new ObservableCollection<object>();
 
         public int SelectedIndex
@@ -176,8 +286,28 @@ namespace DevExpress.Xpf.Editors
 
         private void OnSelectedItemChanged()
         {
+            ComboBox.SelectedItem = SelectedItem;
             if (!IsChecked) EditValue = SelectedItem;
             SelectedIndexChanged?.Invoke(this, new RoutedEventArgs());
+        }
+
+        private void ShowItems()
+        {
+            ComboBox.ItemsSource = ItemsSource;
+            ComboBox.SelectedItem = SelectedItem;
+            CheckList.Children.Clear();
+            if (ItemsSource == null) return;
+            foreach (object item in ItemsSource)
+            {
+                CheckBox check = new CheckBox { Tag = item, IsChecked = SelectedItems.Contains(item) };
+                check.SetBinding(ContentProperty, new Binding(DisplayMember) { Source = item });
+                check.Checked += (sender, e) =>
+                {
+                    if (!SelectedItems.Contains(item)) SelectedItems.Add(item);
+                };
+                check.Unchecked += (sender, e) => SelectedItems.Remove(item);
+                CheckList.Children.Add(check);
+            }
         }
     }
 

@@ -59,6 +59,7 @@ namespace MileLio.Gadgets.Ejemplo
 
             ConsultaSQL consulta = new ConsultaSQL { ID = 1, Nombre = "Ventas del día", Descripcion = "Ventas de hoy de una sucursal" };
             consulta.Views.Add(new ConsultaSQLView { ID = 1, IDConsultaSQL = 1, Nombre = "Grilla", TipoView = TipoViewConsultaSQL.Grid });
+            consulta.Views.Add(new ConsultaSQLView { ID = 2, IDConsultaSQL = 1, Nombre = "Tabla dinámica", TipoView = TipoViewConsultaSQL.Pivot });
             consulta.Parametros.Add(new ConsultaSQLParam { Nombre = "Sucursal", Tipo = TipoParametroConsultaSQL.Entidad, Entidad = "Sucursal", IsNulleable = true });
             datos.ConsultasSQL.Add(consulta);
             DataTable resultado = new DataTable();

@@ -33,7 +33,16 @@ namespace MileLio.Gadgets
 		public DateTime FiltroDesde { get; set; }
 		public decimal FiltroUltimosDias { get; set; }
 		public bool MostrarPorcentaje { get; set; }
-		public bool MostrarGrafica { get; set; }
+		private bool mostrarGrafica;
+		public bool MostrarGrafica
+		{
+			get { return mostrarGrafica; }
+			set
+			{
+				mostrarGrafica = value;
+				NotifyPropertyChanged ("MostrarGrafica");
+			}
+		}
 		public Moneda MonedaMostar { get; set; }
 
 		public VentasPorSucursalSettings (

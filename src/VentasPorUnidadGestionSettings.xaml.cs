@@ -81,7 +81,16 @@ namespace MileLio.Gadgets
         public decimal FiltroUltimosDias { get; set; }
 
         public bool MostrarPorcentaje { get; set; }
-        public bool MostrarGrafica { get; set; }
+        private bool mostrarGrafica;
+        public bool MostrarGrafica
+        {
+            get { return mostrarGrafica; }
+            set
+            {
+                mostrarGrafica = value;
+                NotifyPropertyChanged("MostrarGrafica");
+            }
+        }
 
         public Moneda MonedaMostar { get; set; }
 
@@ -142,7 +151,8 @@ namespace MileLio.Gadgets
         public event PropertyChangedEventHandler PropertyChanged;
         
         /// <summary>
-        /// Only MostrarPorcentaje raises this event; the other properties do not notify the view.
+        /// MostrarPorcentaje and MostrarGrafica raise this event; the other properties do not notify
+        /// the view.
         /// </summary>
         private void NotifyPropertyChanged(string str)
         {

@@ -21,10 +21,20 @@ namespace DevExpress.Xpf.Core
     }
 
     /// <summary>
-    /// A list of exclusive choices; the selection is the ListBox's own.
+    /// A list of exclusive choices; the selection is the ListBox's own, except that once an item is
+    /// chosen the user can move the choice but not clear it, as Ctrl+click would in a ListBox.
     /// </summary>
     public class RadioButtonList : ListBox
     {
+        protected override void OnSelectionChanged(SelectionChangedEventArgs e)
+        {
+            if (SelectedItem == null && e.RemovedItems.Count > 0 && Items.Contains(e.RemovedItems[0]))
+            {
+                SelectedItem = e.RemovedItems[0];
+                return;
+            }
+            base.OnSelectionChanged(e);
+        }
     }
 }
 

@@ -44,16 +44,16 @@ namespace MileLio.Gadgets
 
         /// <summary>
         /// The page is composed locally and pulls its stylesheet and rate script from the central
-        /// bank's site, so the widget shows whatever that script renders when it runs.
+        /// bank's site over HTTPS, so the widget shows whatever that script renders when it runs.
         /// </summary>
         private void Navigate()
         {
             Browser.NavigateToString("<html Background='Transparent'>\r\n" +
                                      "                                         <head>\r\n" +
-                                     "                                          <link href='http://www3.bcu.gub.uy/estilosimple.css' rel='stylesheet' type='text/css'>\r\n" +
+                                     "                                          <link href='https://www3.bcu.gub.uy/estilosimple.css' rel='stylesheet' type='text/css'>\r\n" +
                                      "                                         </head>\r\n" +
                                      "                                         <body scroll='no' Background='Transparent'>\r\n" +
-                                     "                                             <script language='javascript' src='http://www3.bcu.gub.uy/autoriza/opinme/cotiz.js'></script>\r\n" +
+                                     "                                             <script language='javascript' src='https://www3.bcu.gub.uy/autoriza/opinme/cotiz.js'></script>\r\n" +
                                      "                                         </body>\r\n" +
                                      "                                       </html>");
         }

@@ -59,12 +59,13 @@ namespace MileLio.Gadgets
                     {
                         // Each parameter is written as
                         // "Nombre=...,Tipo=...,ValorDefecto=...,ValorInstanciado=...;".
-                        // GetParametersFromString splits first on ';' and then on ',', so a name,
-                        // default or value that contains ';' or ',' will not read back intact.
+                        // GetParametersFromString splits first on ';' and then on ',', so the
+                        // default and the value are escaped, and a name that contains ';' or ','
+                        // will not read back intact.
                         res += "Nombre=" + p.Parameter.Nombre + 
                             ",Tipo=" + ((int)p.Parameter.Tipo) + 
-                            ",ValorDefecto=" + p.Parameter.ValorDefecto +
-                            ",ValorInstanciado=" + (p.Value is EntitySelectionData ? (p.Value as EntitySelectionData).ID : p.Value) +
+                            ",ValorDefecto=" + Uri.EscapeDataString(p.Parameter.ValorDefecto ?? "") +
+                            ",ValorInstanciado=" + Uri.EscapeDataString(Convert.ToString(p.Value is EntitySelectionData ? (p.Value as EntitySelectionData).ID : p.Value)) +
                             ";";
                     }
                     return res;
@@ -215,7 +216,8 @@ namespace MileLio.Gadgets
 
                     // A saved instance with the same name takes priority over the parameter's
                     // default value. Its value is converted to the editor's type, so a stored
-                    // value that does not match the type throws from Convert.
+                    // value that does not match the type throws from Convert; a blank one leaves
+                    // the editor empty.
                     var p = Parameters.Where(x => x.Parameter.Nombre == param.Nombre).FirstOrDefault();
 
                     BaseEdit control = null;
@@ -240,7 +242,7 @@ namespace MileLio.Gadgets
                                 MaskUseAsDisplayFormat = true,
                                 Text = param.ValorDefecto
                             };
-                            if (p != null) control.EditValue = Convert.ToDecimal(p.Value);
+                            if (p != null) control.EditValue = p.Value == null ? null : (object)Convert.ToDecimal(p.Value);
                             break;
                         case TipoParametroConsultaSQL.Fecha:
                             var date = new DateEdit
@@ -252,7 +254,7 @@ namespace MileLio.Gadgets
                                 Text = param.ValorDefecto
                             };
                             control = date;
-                            if (p != null) control.EditValue = Convert.ToDateTime(p.Value);
+                            if (p != null) control.EditValue = p.Value == null ? null : (object)Convert.ToDateTime(p.Value);
                             break;
                         case TipoParametroConsultaSQL.FechaHasta:
                             var date2 = new DateEdit
@@ -265,7 +267,7 @@ namespace MileLio.Gadgets
                             };
                             control = date2;
                             control.EditValueChanged += FechaHasta_EditValueChanged;
-                            if (p != null) control.EditValue = Convert.ToDateTime(p.Value);
+                            if (p != null) control.EditValue = p.Value == null ? null : (object)Convert.ToDateTime(p.Value);
                             break;
                         case TipoParametroConsultaSQL.Int:
                             control = new TextEdit
@@ -276,7 +278,7 @@ namespace MileLio.Gadgets
                                 MaskUseAsDisplayFormat = true,
                                 Text = param.ValorDefecto
                             };
-                            if (p != null) control.EditValue = Convert.ToInt32(p.Value);
+                            if (p != null) control.EditValue = p.Value == null ? null : (object)Convert.ToInt32(p.Value);
                             break;
                         case TipoParametroConsultaSQL.Long:
                             control = new TextEdit
@@ -287,7 +289,7 @@ namespace MileLio.Gadgets
                                 MaskUseAsDisplayFormat = true,
                                 Text = param.ValorDefecto
                             };
-                            if (p != null) control.EditValue = Convert.ToInt64(p.Value);
+                            if (p != null) control.EditValue = p.Value == null ? null : (object)Convert.ToInt64(p.Value);
                             break;
                         case TipoParametroConsultaSQL.String:
                             control = new TextEdit
@@ -487,10 +489,10 @@ namespace MileLio.Gadgets
                             param.Tipo = (TipoParametroConsultaSQL)tipo;
                         }
                         else if (splitted.StartsWith("ValorDefecto="))
-                            param.ValorDefecto = splitted.Replace("ValorDefecto=", "");
+                            param.ValorDefecto = Uri.UnescapeDataString(splitted.Replace("ValorDefecto=", ""));
                         else if (splitted.StartsWith("ValorInstanciado="))
                         {
-                            string _value = splitted.Replace("ValorInstanciado=", "");
+                            string _value = Uri.UnescapeDataString(splitted.Replace("ValorInstanciado=", ""));
                             // A blank stored value is read back as null rather than an empty
                             // string.
                             value = StringUtils.IsNullOrWhiteSpace(_value) ? null : _value;

@@ -133,7 +133,7 @@ namespace MileLio.Gadgets
 				SetSetting (VentasPorSucursalSettings.SETTING_FILTER_TYPE, settings.FiltroType.Name);
 				SetSetting (VentasPorSucursalSettings.SETTING_FILTER_TYPE_FROM_DATE, settings.FiltroDesde.Ticks.ToString ());
 				SetSetting (VentasPorSucursalSettings.SETTING_FILTER_TYPE_LAST_X_DAYS, settings.FiltroUltimosDias.ToString ());
-				SetSetting (VentasPorSucursalSettings.SETTING_SHOW_CHART_IN_CURRENCY_CODE, settings.MonedaMostar.Codigo);
+				SetSetting (VentasPorSucursalSettings.SETTING_SHOW_CHART_IN_CURRENCY_CODE, settings.MonedaMostar != null ? settings.MonedaMostar.Codigo : "");
 				return true;
 			}
 			else

@@ -121,7 +121,7 @@ namespace MileLio.Gadgets
 		public void SetShowChartPercent (bool value)
 		{
 			SeriesVentasImporte.ToolTipPointPattern = "{VP:p2}\n{V:c2}";
-			SeriesVentasUnidades.ToolTipPointPattern = "{VP:p2}\n{V:c2}";
+			SeriesVentasUnidades.ToolTipPointPattern = "{VP:p2}\n{V}";
 			if (value)
 			{
 				SeriesVentasImporte.Label.TextPattern = "{A}: {VP:p0}";

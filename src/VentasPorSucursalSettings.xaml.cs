@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel;
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using DevExpress.Xpf.Core;
@@ -74,9 +75,9 @@ namespace MileLio.Gadgets
 				MostrarGrafica = Convert.ToBoolean (showChart);
 			if (!String.IsNullOrWhiteSpace (showChartPercent))
 				MostrarPorcentaje = Convert.ToBoolean (showChartPercent);
-			// Any stored code selects the company's own currency, not the stored one.
+			// The stored code selects its currency; an unknown code leaves none selected.
 			if (!String.IsNullOrWhiteSpace (showCurrencyCode))
-				MonedaMostar = facade.Empresa.Moneda;
+				MonedaMostar = facade.GetAllMonedas ().SingleOrDefault (x => x.Codigo == showCurrencyCode);
 			
 			InitializeComponent ();
 

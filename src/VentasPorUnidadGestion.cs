@@ -91,7 +91,7 @@ namespace MileLio.Gadgets
                 SetSetting(VentasPorUnidadGestionSettings.SETTING_FILTER_TYPE, win.FiltroType.Name);
                 SetSetting(VentasPorUnidadGestionSettings.SETTING_FILTER_TYPE_FROM_DATE, win.FiltroDesde.Ticks.ToString());
                 SetSetting(VentasPorUnidadGestionSettings.SETTING_FILTER_TYPE_LAST_X_DAYS, win.FiltroUltimosDias.ToString());
-                SetSetting(VentasPorUnidadGestionSettings.SETTING_SHOW_CHART_IN_CURRENCY_CODE, win.MonedaMostar.Codigo);
+                SetSetting(VentasPorUnidadGestionSettings.SETTING_SHOW_CHART_IN_CURRENCY_CODE, win.MonedaMostar != null ? win.MonedaMostar.Codigo : "");
 
                 return true;
             }

@@ -82,7 +82,7 @@ namespace MileLio.Gadgets
 
 
             if (ShowMonto) RbListType.SelectedItem = Show_Monto;
-            else RbListType.SelectedItem = Show_Importe;
+            else RbListType.SelectedItem = Show_Unidades;
 
             if (ShowPeriodo) RbListPeriodo.SelectedItem = Show_Periodo;
             else RbListPeriodo.SelectedItem = Show_Dia;
@@ -111,8 +111,8 @@ namespace MileLio.Gadgets
                 for (int i = 0; i < arr.Length; i++)
                 {
                     var value = arr[i];
-                    var g = EmpresasLookup.Where(x => x.Nombre == value).FirstOrDefault();
-                    if (g != null) CmbEmpresas.SelectedItems.Add(g);
+                    var empresa = EmpresasLookup.Where(x => x.Nombre == value).FirstOrDefault();
+                    if (empresa != null) CmbEmpresas.SelectedItems.Add(empresa);
                 }
             }
 

@@ -33,9 +33,9 @@ namespace MileLio.Gadgets
 
             // With no saved mode, ShowMonto stays false and "Unidades" starts selected.
             if (ShowMonto) RbListType.SelectedItem = Show_Monto;
-            else RbListType.SelectedItem = Show_Importe;
+            else RbListType.SelectedItem = Show_Unidades;
             // The interval box gets focus so the user can type into it straight away.
-            txt.Focus();
+            txtInterval.Focus();
 
             this.DataContext = this;
         }

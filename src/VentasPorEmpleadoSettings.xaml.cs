@@ -42,7 +42,7 @@ namespace MileLio.Gadgets
 
              dtFiltroDesde.MinValue = DateTime.Today.AddYears(-5);
             dtFiltroDesde.MaxValue = DateTime.Now;
-            txt.Focus();
+            txtInterval.Focus();
             // DataContext is set last and the class raises no change notifications, so the
             // bindings read the already-filled properties once, at this point.
             this.DataContext = this;

@@ -90,7 +90,7 @@ namespace MileLio.Gadgets
 			FilterTypeList.SelectedItem = FilterTypeList.Items[selectedIndex];
 			FiltroType = FilterTypeList.SelectedItem as ListBoxItem;
 			
-			txt.Focus ();
+			txtInterval.Focus ();
 			
 			// DataContext is set last, so the bindings first read the values already loaded above.
 			DataContext = this;

@@ -70,7 +70,7 @@ namespace MileLio.Gadgets
             // InitializeComponent because the ListBoxItems come from XAML.
             FilterTypeList.SelectedItem = FilterTypeList.Items[indexListBox] as ListBoxItem;
             FiltroType = FilterTypeList.SelectedItem as ListBoxItem;
-            txt.Focus();
+            txtInterval.Focus();
             this.DataContext = this;
         }
 

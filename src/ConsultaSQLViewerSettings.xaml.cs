@@ -257,7 +257,7 @@ namespace MileLio.Gadgets
                             if (p != null) control.EditValue = p.Value == null ? null : (object)Convert.ToDateTime(p.Value);
                             break;
                         case TipoParametroConsultaSQL.FechaHasta:
-                            var date2 = new DateEdit
+                            var dateHasta = new DateEdit
                             {
                                 AllowNullInput = true,
                                 MaskType = DevExpress.Xpf.Editors.MaskType.DateTimeAdvancingCaret,
@@ -265,7 +265,7 @@ namespace MileLio.Gadgets
                                 MaskUseAsDisplayFormat = true,
                                 Text = param.ValorDefecto
                             };
-                            control = date2;
+                            control = dateHasta;
                             control.EditValueChanged += FechaHasta_EditValueChanged;
                             if (p != null) control.EditValue = p.Value == null ? null : (object)Convert.ToDateTime(p.Value);
                             break;
@@ -364,9 +364,9 @@ namespace MileLio.Gadgets
                             var bi = new ButtonInfo { Content = "Vaciar" };
                             // "Vaciar" clears the selection. For a parameter that is not nullable,
                             // Accept then rejects the empty value.
-                            bi.Click += (object e, RoutedEventArgs g) => (control as ButtonEdit).EditValue = null;
+                            bi.Click += (object sender, RoutedEventArgs e) => (control as ButtonEdit).EditValue = null;
                             (control as ButtonEdit).Buttons.Add(bi);
-                            (control as ButtonEdit).DefaultButtonClick += (object e, RoutedEventArgs g) =>
+                            (control as ButtonEdit).DefaultButtonClick += (object sender, RoutedEventArgs e) =>
                             {
                                 EntidadParametroConsultaSQL entidad;
                                 Enum.TryParse(param.Entidad, out entidad);
@@ -547,7 +547,7 @@ namespace MileLio.Gadgets
             return ret;
         }
 
-        private void LookUpEditExtended_SelectedIndexChanged(object sender, RoutedEventArgs e)
+        private void CmbView_SelectedIndexChanged(object sender, RoutedEventArgs e)
         {
             // The checkbox is shown, and checked, only for grid views whose layout enables a
             // chart. Every other view clears and hides it.

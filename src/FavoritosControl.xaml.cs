@@ -26,14 +26,13 @@ namespace MileLio.Gadgets
         internal BarManager PrincipalBarManager { get; private set; }
 
         /// <summary>
-        /// The argument is the GadgetUsuario ID, not the gadget type ID; it makes the container
-        /// name unique per placed gadget.
+        /// The GadgetUsuario ID makes the container name unique per placed gadget.
         /// </summary>
-        public FavoritosControl(long gadgetID)
+        public FavoritosControl(long gadgetUsuarioID)
         {
-            GadgetUsuarioID = gadgetID;
+            GadgetUsuarioID = gadgetUsuarioID;
             this.InitializeComponent();
-            (this.Content as BarContainerControl).Name = "GadgetFavoritosBar_" + gadgetID.ToString();
+            (this.Content as BarContainerControl).Name = "GadgetFavoritosBar_" + gadgetUsuarioID.ToString();
         }
 
         private void UserControl_Loaded(object sender, RoutedEventArgs e)
@@ -65,14 +64,14 @@ namespace MileLio.Gadgets
         /// Finds the per-gadget bar in the shared manager or creates it, so several favourites
         /// gadgets keep separate bars.
         /// </summary>
-        internal static Bar GetBar(long gadgetID, BarManager barManager)
+        internal static Bar GetBar(long gadgetUsuarioID, BarManager barManager)
         {
-            Bar theBar = barManager.Bars["GadgetFavoritosBar_" + gadgetID.ToString()];
+            Bar theBar = barManager.Bars["GadgetFavoritosBar_" + gadgetUsuarioID.ToString()];
             if (theBar == null)
             {
                 theBar = new DevExpress.Xpf.Bars.Bar();
                 theBar.Caption = Commons.UI.Properties.Labels.Bar_GadgetFavoritos_Caption;
-                theBar.Name = "GadgetFavoritosBar_" + gadgetID.ToString();
+                theBar.Name = "GadgetFavoritosBar_" + gadgetUsuarioID.ToString();
                 theBar.ShowDragWidget = false;
                 theBar.IsMultiLine = true;
                 theBar.UseWholeRow = DevExpress.Utils.DefaultBoolean.True;
@@ -80,7 +79,7 @@ namespace MileLio.Gadgets
                 theBar.RotateWhenVertical = false;
                 // The ContainerName must match the name given to the BarContainerControl in the
                 // constructor, or the bar will not dock in this gadget.
-                theBar.DockInfo = new BarDockInfo { ContainerName = "GadgetFavoritosBar_" + gadgetID.ToString() };
+                theBar.DockInfo = new BarDockInfo { ContainerName = "GadgetFavoritosBar_" + gadgetUsuarioID.ToString() };
 
                 barManager.Bars.Add(theBar);
             }

@@ -46,7 +46,7 @@ namespace MileLio.Gadgets
 				this.SeriesVentas.BarWidth = 0.3;
 			}
 			DataContext = this;
-			UpdateTimerInterval(gadget.GetSetting(ObjetivosSucursalSettings.SETTING_TIMER_INTERVAL));
+			UpdateTimerInterval(gadget.GetSetting(ObjetivosSucursal2Settings.SETTING_TIMER_INTERVAL));
 		}
 
 		private void Chart_MouseMove(object sender, MouseEventArgs e)
@@ -119,16 +119,14 @@ namespace MileLio.Gadgets
 
 			/********** Empresa  **********/
 			List<Empresa> FilteredEmpresas = new List<Empresa>();
-			// This local list shadows the Empresas property; this.Empresas below is still the
-			// comma-separated setting.
-			List<Empresa> Empresas = GadgetFacade.GetEmpresas();
+			List<Empresa> empresas = GadgetFacade.GetEmpresas();
 			if (GadgetFacade.Empresa == null)
 			{
 				// Names must match exactly because Split does not trim spaces; unknown names are
 				// skipped.
 				foreach (string empresa in this.Empresas.Split(','))
 				{
-					Empresa empr = Empresas.Where(x => x.Nombre == empresa).FirstOrDefault();
+					Empresa empr = empresas.Where(x => x.Nombre == empresa).FirstOrDefault();
 					if (empr != null)
 						FilteredEmpresas.Add(empr);
 				}
@@ -136,7 +134,7 @@ namespace MileLio.Gadgets
 			else
 			{
 				// First throws if the bound company is missing from GetEmpresas.
-				FilteredEmpresas.Add(Empresas.First(x => x.ID == GadgetFacade.Empresa.ID));
+				FilteredEmpresas.Add(empresas.First(x => x.ID == GadgetFacade.Empresa.ID));
 			}
 
 

@@ -8,7 +8,6 @@ using MileLio.Commons.Utils;
 using MileLio.Entities;
 using MileLio.Gadgets.Properties;
 using MileLio.Server.BL;
-using Label = MileLio.Gadgets.Properties.Labels;
 
 // ReSharper disable once CheckNamespace
 
@@ -19,7 +18,7 @@ namespace MileLio.Gadgets
 		private VentasPorEmpleadoControl control;
 		public VentasPorEmpleado(Empresa empresa, Sucursal sucursal, POS pos, Usuario usuario, bool createFacade) : base(empresa, sucursal, pos, usuario, createFacade) { }
 		public override long GadgetID { get { return 10005; } }
-		public override string GadgetName { get { return Label.VentasPorEmpleado_GadgetName; } }
+		public override string GadgetName { get { return Labels.VentasPorEmpleado_GadgetName; } }
 		public override System.Drawing.Bitmap PreviewImage { get { return Resources.VentasVendedor; } }
 		public override Hashtable DefaultSettings
 		{

@@ -53,7 +53,7 @@ namespace MileLio.Gadgets
 			}
 			
 			DataContext = this;
-			UpdateTimerInterval (gadget.GetSetting (VentasPorUnidadGestionSettings.SETTING_TIMER_INTERVAL));
+			UpdateTimerInterval (gadget.GetSetting (VentasPorSucursalSettings.SETTING_TIMER_INTERVAL));
 		}
 		
 		void GridResumen_Loaded (object sender, RoutedEventArgs e)
@@ -206,8 +206,8 @@ namespace MileLio.Gadgets
 
 			// The "Sin datos" overlays show only when the list is empty, so an empty result blanks
 			// the charts without hiding them.
-			LblEmpty0.Visibility = ventas.Any() ?  Visibility.Collapsed : Visibility.Visible;
-			LblEmpty1.Visibility = ventas.Any() ?  Visibility.Collapsed : Visibility.Visible;
+			LblEmptyImporte.Visibility = ventas.Any() ?  Visibility.Collapsed : Visibility.Visible;
+			LblEmptyUnidades.Visibility = ventas.Any() ?  Visibility.Collapsed : Visibility.Visible;
 		}
 	}
 }

@@ -124,11 +124,10 @@ namespace MileLio.Gadgets
                     this.GridData.Columns.Clear();
                     foreach (DataColumn dtColumn in dataTable.Columns)
                     {
-                        GridColumn gridColumn = new GridColumn();
+                        GridColumn column = new GridColumn();
                         // One grid column per result column, bound by name; DateTime columns get
                         // the shared date template.
-                        gridColumn.FieldName = dtColumn.ToString();
-                        GridColumn column = gridColumn;
+                        column.FieldName = dtColumn.ToString();
                         if (dtColumn.DataType == typeof(DateTime))
                             column.DisplayTemplate = this.FindResource("DateTimeTemplate") as ControlTemplate;
                         this.GridData.Columns.Add(column);
@@ -167,7 +166,7 @@ namespace MileLio.Gadgets
                         else if (ConsultaView.TipoView == TipoViewConsultaSQL.Pivot)
                         {
                             GridControlHelper.SetAutoFieldNames(this.PivotData);
-                            ChartConfigData configData = ConsultaSQLLayoutUtil.LoadPivotLayout(ConsultaView.Layout, this.PivotData);
+                            ConsultaSQLLayoutUtil.LoadPivotLayout(ConsultaView.Layout, this.PivotData);
                         }
                     }
                 }

@@ -339,22 +339,22 @@ namespace MileLio.Gadgets
                                 switch (entidad)
                                 {
                                     case EntidadParametroConsultaSQL.Sucursal:
-                                        (control as ButtonEdit).EditValue = Facade.GetSucursalByID(new EntityID<Sucursal>(initID));
+                                        btnEdit.EditValue = Facade.GetSucursalByID(new EntityID<Sucursal>(initID));
                                         break;
                                     case EntidadParametroConsultaSQL.Usuario:
-                                        (control as ButtonEdit).EditValue = Facade.GetUsuarioByID(new EntityID<Usuario>(initID));
+                                        btnEdit.EditValue = Facade.GetUsuarioByID(new EntityID<Usuario>(initID));
                                         break;
                                     case EntidadParametroConsultaSQL.Cliente:
-                                        (control as ButtonEdit).EditValue = Facade.GetClienteByID(new EntityID<Cliente>(initID));
+                                        btnEdit.EditValue = Facade.GetClienteByID(new EntityID<Cliente>(initID));
                                         break;
                                     case EntidadParametroConsultaSQL.Producto:
-                                        (control as ButtonEdit).EditValue = Facade.GetProductoByID(new EntityID<Producto>(initID));
+                                        btnEdit.EditValue = Facade.GetProductoByID(new EntityID<Producto>(initID));
                                         break;
                                     case EntidadParametroConsultaSQL.Temporada:
-                                        (control as ButtonEdit).EditValue = Facade.GetTemporadaByID(new EntityID<Temporada>(initID));
+                                        btnEdit.EditValue = Facade.GetTemporadaByID(new EntityID<Temporada>(initID));
                                         break;
                                     case EntidadParametroConsultaSQL.ListaPreciosVenta:
-                                        (control as ButtonEdit).EditValue = Facade.GetListaPreciosByID(initID);
+                                        btnEdit.EditValue = Facade.GetListaPreciosByID(initID);
                                         break;
                                     default:
                                         throw new NotImplementedException("Case de EntidadParametroConsultaSQL para '" + entidad.ToString() + "'");
@@ -364,9 +364,9 @@ namespace MileLio.Gadgets
                             var bi = new ButtonInfo { Content = "Vaciar" };
                             // "Vaciar" clears the selection. For a parameter that is not nullable,
                             // Accept then rejects the empty value.
-                            bi.Click += (object sender, RoutedEventArgs e) => (control as ButtonEdit).EditValue = null;
-                            (control as ButtonEdit).Buttons.Add(bi);
-                            (control as ButtonEdit).DefaultButtonClick += (object sender, RoutedEventArgs e) =>
+                            bi.Click += (object sender, RoutedEventArgs e) => btnEdit.EditValue = null;
+                            btnEdit.Buttons.Add(bi);
+                            btnEdit.DefaultButtonClick += (object sender, RoutedEventArgs e) =>
                             {
                                 EntidadParametroConsultaSQL entidad;
                                 Enum.TryParse(param.Entidad, out entidad);
@@ -377,44 +377,44 @@ namespace MileLio.Gadgets
                                     case EntidadParametroConsultaSQL.Sucursal:
                                         var selSucursal = SingletonEntitySelectionWindow<Sucursal, SucursalSelection>.GetSingle(app, null, true);
                                         if (selSucursal.ShowPopup(this))
-                                            (control as ButtonEdit).EditValue = selSucursal.SelectedItem;
+                                            btnEdit.EditValue = selSucursal.SelectedItem;
                                         else
-                                            (control as ButtonEdit).EditValue = null;
+                                            btnEdit.EditValue = null;
                                         break;
                                     case EntidadParametroConsultaSQL.Usuario:
                                         var selUsuario = SingletonEntitySelectionWindow<Usuario, UsuarioSelection>.GetSingle(app, null, true);
                                         if (selUsuario.ShowPopup(this))
-                                            (control as ButtonEdit).EditValue = selUsuario.SelectedItem;
+                                            btnEdit.EditValue = selUsuario.SelectedItem;
                                         else
-                                            (control as ButtonEdit).EditValue = null;
+                                            btnEdit.EditValue = null;
                                         break;
                                     case EntidadParametroConsultaSQL.Producto:
                                         var selProducto = SingletonEntitySelectionWindow<ProductoEmpresa, ProductoEmpresaSelection>.GetSingle(app, null, true);
                                         if (selProducto.ShowPopup(this))
-                                            (control as ButtonEdit).EditValue = selProducto.SelectedItem;
+                                            btnEdit.EditValue = selProducto.SelectedItem;
                                         else
-                                            (control as ButtonEdit).EditValue = null;
+                                            btnEdit.EditValue = null;
                                         break;
                                     case EntidadParametroConsultaSQL.Cliente:
                                         var selCliente = SingletonEntitySelectionWindow<Cliente, ClienteSelection>.GetSingle(app, null, true);
                                         if (selCliente.ShowPopup(this))
-                                            (control as ButtonEdit).EditValue = selCliente.SelectedItem;
+                                            btnEdit.EditValue = selCliente.SelectedItem;
                                         else
-                                            (control as ButtonEdit).EditValue = null;
+                                            btnEdit.EditValue = null;
                                         break;
                                     case EntidadParametroConsultaSQL.Temporada:
                                         var selTemporada = SingletonEntitySelectionWindow<Temporada, TemporadaSelection>.GetSingle(app, null, true);
                                         if (selTemporada.ShowPopup(this))
-                                            (control as ButtonEdit).EditValue = selTemporada.SelectedItem;
+                                            btnEdit.EditValue = selTemporada.SelectedItem;
                                         else
-                                            (control as ButtonEdit).EditValue = null;
+                                            btnEdit.EditValue = null;
                                         break;
                                     case EntidadParametroConsultaSQL.ListaPreciosVenta:
                                         var selLPV = SingletonEntitySelectionWindow<ListaPrecio, ListaPrecioSelection>.GetSingle(app, null, true);
                                         if (selLPV.ShowPopup(this))
-                                            (control as ButtonEdit).EditValue = selLPV.SelectedItem;
+                                            btnEdit.EditValue = selLPV.SelectedItem;
                                         else
-                                            (control as ButtonEdit).EditValue = null;
+                                            btnEdit.EditValue = null;
                                         break;
                                     default:
                                         throw new NotImplementedException("Case de EntidadParametroConsultaSQL para '" + entidad.ToString() + "'");

@@ -272,8 +272,7 @@ namespace MileLio.Gadgets
         {
             // Uses FiltroDesde, SelectedUnidad and moneda as set by SetControlSettings, so all
             // three must be applied before this runs.
-            List<RptVentasPorAtributo> ventas = GadgetServerFacade.GetResumenVentasPorUnidadGestion(this.FiltroDesde, this.SelectedUnidad.GetEntityID(), this.moneda);
-            return ventas;
+            return GadgetServerFacade.GetResumenVentasPorUnidadGestion(this.FiltroDesde, this.SelectedUnidad.GetEntityID(), this.moneda);
         }
         public void RefreshUI(object data)
         {
